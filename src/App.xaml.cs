@@ -1,0 +1,8 @@
+namespace Trend
+{
+    using System.Windows;
+
+    public partial class App : Application
+    {
+    }
+}
