@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Trend.Data.Context;
-using Trend.Extendions;
-using Trend.Models.Base;
 using Trend.Pages;
 
 namespace Trend
@@ -45,9 +43,9 @@ namespace Trend
         /// </summary>
         public void refreshMainWindow()
         {
-            BillSelectedIndex.IsSelected = false;
-            SettingSelectedIndex.IsSelected = false;
-            inventorySelectedIndex.IsSelected = false;
+            BillsItem.IsSelected = false;
+            SettingItem.IsSelected = false;
+            InventoryItem.IsSelected = false;
         }
         /// <summary>
         /// Every constructed window overwrites this, so it always holds the most recently created
@@ -109,17 +107,17 @@ namespace Trend
         private void BillSelectedIndex_Selected(object sender, RoutedEventArgs e)
         {
     
-            HomePage.Navigate(billPage);
+            MainFrame.Navigate(billPage);
         }
 
         private void inventorySelectedIndex_Selected(object sender, RoutedEventArgs e)
         {
-            HomePage.Navigate(inventoryPage);
+            MainFrame.Navigate(inventoryPage);
         }
 
         private void SettingSelectedIndex_Selected(object sender, RoutedEventArgs e)
         {
-            HomePage.Navigate(settingPage);
+            MainFrame.Navigate(settingPage);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Trend.Data.Context
     /// Makes Entity Framework use the MySQL provider for this context.
     /// </summary>
     [DbConfigurationType(typeof(MySqlEFConfiguration))]
-    public class ApplicationContext: DbContext
+    class ApplicationContext: DbContext
     {
 
 
