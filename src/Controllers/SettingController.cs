@@ -43,11 +43,14 @@ namespace Trend.Controllers
             Page.DeleteCategoryCombo.Items.Clear();
             Page.DeleteCategCombo.Items.Clear();
             Page.DeleteItemCombo.Items.Clear();
+            Page.CategoryComboEdit.Items.Clear();
+            Page.ItemComboEdit.Items.Clear();
             foreach (Category c in GetCategorise())
             {
                 Page.DeleteCategoryCombo.Items.Add(c);
                 Page.DeleteCategCombo.Items.Add(c);
                 Page.CategoryCombo.Items.Add(c);
+                Page.CategoryComboEdit.Items.Add(c);
             }
             Page.CategoryBox.Text = null;
             Page.ItemBox.Text = null;
@@ -137,11 +140,13 @@ namespace Trend.Controllers
         {
             if (!String.IsNullOrWhiteSpace(Name))
             {
-                // Single throws unless exactly one item has the old name. Only the item row is
-                // renamed; inventory rows still carry the old name.
+                // Single throws unless exactly one item has the old name. The name is the key, which
+                // a tracked item cannot change, so the row is renamed in SQL and the item with the
+                // old name is let go. Only the item row is renamed; inventory rows still carry the
+                // old name.
                 Item edited = _Context.Items.Single(c => c.Name.Equals(ItemName));
-                edited.Name = Name;
-                _Context.SaveChanges();
+                _Context.Entry(edited).State = System.Data.Entity.EntityState.Detached;
+                _Context.Database.ExecuteSqlCommand("UPDATE Items SET Name = {0} WHERE Name = {1}", Name, ItemName);
                 return true;
             }
             else

@@ -78,14 +78,22 @@ namespace Trend.Pages
 
         private void LoadDeleteComboBox()
         {
-            // Guards the empty selection left behind after the combo items are cleared.
-            if(DeleteCategoryCombo.SelectedItem!=null)
-            {
-                DeleteItemCombo.Items.Clear();
+            LoadItemsCombo(DeleteCategoryCombo, DeleteItemCombo);
+        }
 
-                foreach (var item in Controller.LoadItemsByCategory(DeleteCategoryCombo.SelectedItem.ToString()) )
+        /// <summary>
+        /// Fills ItemsCombo with the items of the category chosen in CategoriesCombo.
+        /// </summary>
+        private void LoadItemsCombo(ComboBox CategoriesCombo, ComboBox ItemsCombo)
+        {
+            // Guards the empty selection left behind after the combo items are cleared.
+            if(CategoriesCombo.SelectedItem!=null)
+            {
+                ItemsCombo.Items.Clear();
+
+                foreach (var item in Controller.LoadItemsByCategory(CategoriesCombo.SelectedItem.ToString()) )
                 {
-                    DeleteItemCombo.Items.Add(item);
+                    ItemsCombo.Items.Add(item);
                 }
             }
         }
@@ -136,12 +144,27 @@ namespace Trend.Pages
 
         private void LoadComboEditBox()
         {
+            LoadItemsCombo(CategoryComboEdit, ItemComboEdit);
         }
 
         private void EditItem(object sender, RoutedEventArgs e)
         {
+            // Needs an item to be selected in ItemComboEdit.
+            if (Controller.EditItem(EditItemBox.Text, ItemComboEdit.SelectedItem.ToString()))
+            {
+                MessageBox.Show("تم تعديل الصنف " + EditItemBox.Text);
+                EditItemBox.Text = null;
 
-           
+                // The selected category is kept across Refresh and restored afterwards, which
+                // reloads its items under their new names.
+                var index = (Category)CategoryComboEdit.SelectedItem;
+                Controller.Refresh();
+                CategoryComboEdit.SelectedItem = index;
+            }
+            else
+            {
+                MessageBox.Show(" خطا فى الاسم برجاء ادخال اسم صحيح ");
+            }
         }
     }
 }
