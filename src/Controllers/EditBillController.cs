@@ -13,8 +13,8 @@ namespace Trend.Controllers
         public List<BuyingBill> BuyingBillList { get; set; }
         public List<SellingBill> SellingBillList { get; set; }
         /// <summary>
-        /// The bill's rows as they were before editing. Stock is restored from the stored rows, not
-        /// from these lists.
+        /// The bill's rows as they were before editing. Stock is restored with these amounts: the
+        /// stored rows are tracked by the context and already hold the edited ones.
         /// </summary>
         public List<BuyingBill> OldBuyingBillList { get; set; }
         public List<SellingBill> OldSellingBillList { get; set; }
@@ -698,9 +698,10 @@ namespace Trend.Controllers
 
         /// <summary>
         /// Puts the stored lines of the bill back into stock before the edited lines are written: a
-        /// selling row adds its amount back to the inventory row with the same item name and buying
-        /// price, and a buying row takes its amount off that row. The first matching inventory row
-        /// is used, so ElementAt(0) throws if no row with that name and buying price is left.
+        /// selling row adds its amount before editing back to the inventory row with the same item
+        /// name and buying price, and a buying row takes that amount off that row. The first
+        /// matching inventory row is used, so ElementAt(0) throws if no row with that name and
+        /// buying price is left.
         /// </summary>
         private void DeleteBillFirstById(int BillId)
         {
@@ -712,7 +713,7 @@ namespace Trend.Controllers
                 {
                     //Get the Inventory items  adding items back to inventory
                     Inventory Deletable = _Context.Inventory.Where(p => p.Item_Name.Equals(SB.Item_Name) && p.BuyingPrice.Equals(SB.BuyingPrice)).ToList().ElementAt(0);
-                    Deletable.Amount += SB.Amount;
+                    Deletable.Amount += OldSellingBillList.ElementAt(FindByItemName(OldSellingBillList, SB)).Amount;
 
                     //Delete it from SelingBills
                     _Context.SellingBills.Remove(SB);
@@ -729,7 +730,7 @@ namespace Trend.Controllers
                 {
                     //Get the Inventory items  removing items from inventory
                     Inventory Deletable = _Context.Inventory.Where(p => p.Item_Name.Equals(BB.Item_Name) && p.BuyingPrice.Equals(BB.BuyingPrice)).ToList().ElementAt(0);
-                    Deletable.Amount -= BB.Amount;
+                    Deletable.Amount -= OldBuyingBillList.ElementAt(FindByItemName(OldBuyingBillList, BB)).Amount;
 
                     //Delete it from BuyingBills
                     _Context.BuyingBills.Remove(BB);

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Trend.Controllers;
+using Trend.Models;
+using Xunit;
+
+namespace Trend.Tests
+{
+    public class EditBillTests
+    {
+        /// <summary>
+        /// The controller's constructor takes the EditBill window, a WPF type that can't load
+        /// here; this sets what that constructor sets, without the window.
+        /// </summary>
+        private static EditBillController NewController(string billType)
+        {
+            var controller = (EditBillController)RuntimeHelpers.GetUninitializedObject(typeof(EditBillController));
+            controller._Context = new DataContext();
+            controller.SellingBillList = new List<SellingBill>();
+            controller.BuyingBillList = new List<BuyingBill>();
+            controller.setBillType(billType);
+            return controller;
+        }
+
+        /// <summary>
+        /// Saving an edit first puts the bill's stored lines back into stock. The grid edits the
+        /// tracked lines themselves, so the amounts put back must be those from before the edit.
+        /// </summary>
+        [Fact]
+        public void RewritingABillPutsBackTheAmountsItHadBeforeTheEdit()
+        {
+            string item = Shop.NewItem(Shop.Unique("cat"));
+            Shop.AddStock(item, 10, 15, 7);
+            int billId;
+            using (var context = new DataContext())
+            {
+                var bill = new SellBill { Time = "10:00", Day = 1, Month = 1, Year = 2020, Customer_Id = 1 };
+                context.SellBills.Add(bill);
+                context.SaveChanges();
+                billId = bill.Id;
+                context.SellingBills.Add(new SellingBill { SellBill_Id = billId, Item_Name = item, BuyingPrice = 10, SellingPrice = 15, Amount = 3 });
+                context.SaveChanges();
+            }
+            EditBillController controller = NewController("Selling");
+            controller.OldSellingBillList = new List<SellingBill>();
+            controller.SellingBillList = controller._Context.SellingBills.Where(c => c.SellBill_Id == billId).ToList();
+            controller.OldSellingBillList.Add(new SellingBill { Item_Name = item, BuyingPrice = 10, Amount = 3 });
+
+            controller.SellingBillList[0].Amount = 4;
+            typeof(EditBillController).GetMethod("DeleteBillFirstById", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, new object[] { billId });
+
+            Assert.Equal(10, Shop.Stock(item)[0].Amount);
+        }
+    }
+}
