@@ -24,6 +24,31 @@ namespace Trend.Tests
             return controller;
         }
 
+        [Fact]
+        public void SellingAndBuyingLinesAreHeldToTheSummedStockAndAPositivePrice()
+        {
+            string item = Shop.NewItem(Shop.Unique("cat"));
+            Shop.AddStock(item, 10, 15, 2);
+            Shop.AddStock(item, 12, 15, 3);
+
+            EditBillController selling = NewController("Selling");
+            var sold = new SellingBill { Item_Name = item, BuyingPrice = 10, SellingPrice = 15, Amount = 5 };
+            selling.SellingBillList.Add(sold);
+            Assert.Equal("", selling.CheckBillValidation());
+            sold.Amount = 6;
+            Assert.Contains("خطأ فى عدد صنف", selling.CheckBillValidation());
+            sold.Amount = 1;
+            sold.SellingPrice = 0;
+            Assert.Contains("خطأ فى سعر صنف", selling.CheckBillValidation());
+
+            EditBillController buying = NewController("Buying");
+            var bought = new BuyingBill { Item_Name = item, BuyingPrice = 10, SellingPrice = 15, Amount = 5 };
+            buying.BuyingBillList.Add(bought);
+            Assert.Equal("", buying.CheckBillValidation());
+            bought.Amount = 0;
+            Assert.Contains("خطأ فى عدد صنف", buying.CheckBillValidation());
+        }
+
         /// <summary>
         /// Saving an edit first puts the bill's stored lines back into stock. The grid edits the
         /// tracked lines themselves, so the amounts put back must be those from before the edit.
