@@ -20,6 +20,8 @@ namespace Trend.Tests
             controller._Context = new DataContext();
             controller.SellingBillList = new List<SellingBill>();
             controller.BuyingBillList = new List<BuyingBill>();
+            controller.OldSellingBillList = new List<SellingBill>();
+            controller.OldBuyingBillList = new List<BuyingBill>();
             controller.setBillType(billType);
             return controller;
         }
@@ -69,7 +71,6 @@ namespace Trend.Tests
                 context.SaveChanges();
             }
             EditBillController controller = NewController("Selling");
-            controller.OldSellingBillList = new List<SellingBill>();
             controller.SellingBillList = controller._Context.SellingBills.Where(c => c.SellBill_Id == billId).ToList();
             controller.OldSellingBillList.Add(new SellingBill { Item_Name = item, BuyingPrice = 10, Amount = 3 });
 
