@@ -16,7 +16,7 @@ namespace Trend
     {
         private string LoggedUser { get; set; }
         public static int customerId;
-        public MainWindow(string LoggedUser) : this()
+        public MainWindow(string LoggedUser)
         {
             this.InitializeComponent();
             this.LoadUserPriviliges(LoggedUser);
