@@ -274,6 +274,7 @@ namespace Trend.Pages
         private void DeleteBill(object sender, System.Windows.RoutedEventArgs e)
         {
             Controller.DeleteBill(sender, e);
+            Refresh();
             
         }
         //Refreshes ToDay's bill
