@@ -79,5 +79,34 @@ namespace Trend.Tests
 
             Assert.Equal(10, Shop.Stock(item)[0].Amount);
         }
+
+        /// <summary>
+        /// Saving an edit removes the stored lines, then books the listed ones; for a purchase
+        /// bill these are the same objects, so removing them must leave their item name.
+        /// </summary>
+        [Fact]
+        public void APurchaseLineRemovedBeforeRewritingStillNamesItsItem()
+        {
+            string item = Shop.NewItem(Shop.Unique("cat"));
+            Shop.AddStock(item, 300, 400, 4);
+            int billId;
+            using (var context = new DataContext())
+            {
+                var bill = new BuyBill { Time = "10:00", Day = 1, Month = 1, Year = 2020 };
+                context.BuyBills.Add(bill);
+                context.SaveChanges();
+                billId = bill.Id;
+                context.BuyingBills.Add(new BuyingBill { BuyBill_Id = billId, Item_Name = item, BuyingPrice = 300, SellingPrice = 400, Amount = 2 });
+                context.SaveChanges();
+            }
+            EditBillController controller = NewController("Buying");
+            controller.BuyingBillList = controller._Context.BuyingBills.Where(c => c.BuyBill_Id == billId).ToList();
+            controller.OldBuyingBillList.Add(new BuyingBill { Item_Name = item, BuyingPrice = 300, Amount = 2 });
+
+            typeof(EditBillController).GetMethod("DeleteBillFirstById", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, new object[] { billId });
+
+            Assert.Equal(2, Shop.Stock(item)[0].Amount);
+            Assert.Equal(item, controller.BuyingBillList[0].Item_Name);
+        }
     }
 }

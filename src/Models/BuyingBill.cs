@@ -17,9 +17,7 @@ namespace Trend.Models
         public int BuyBill_Id { get; set; }
         public virtual BuyBill BuyBill { get; set; }
 
-        [ForeignKey("Item")]
         public string Item_Name { get; set; }
-        public virtual Item Item { get; set; }
 
         public float BuyingPrice { get; set; }
 

@@ -25,6 +25,7 @@ namespace Trend.Models
         [ForeignKey("Category")]
         public string Category_Name { get; set; }
         public virtual Category Category { get; set; }
+        [NotMapped]
         public virtual ICollection<BuyingBill> BuyingBill_Items { get; set; }
         #endregion
 
