@@ -26,6 +26,14 @@ namespace Trend.Tests
             return controller;
         }
 
+        /// <summary>
+        /// Runs the controller's private first step of saving an edit.
+        /// </summary>
+        private static void DeleteBillFirstById(EditBillController controller, int billId)
+        {
+            typeof(EditBillController).GetMethod("DeleteBillFirstById", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, new object[] { billId });
+        }
+
         [Fact]
         public void SellingAndBuyingLinesAreHeldToTheSummedStockAndAPositivePrice()
         {
@@ -75,7 +83,7 @@ namespace Trend.Tests
             controller.OldSellingBillList.Add(new SellingBill { Item_Name = item, BuyingPrice = 10, Amount = 3 });
 
             controller.SellingBillList[0].Amount = 4;
-            typeof(EditBillController).GetMethod("DeleteBillFirstById", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, new object[] { billId });
+            DeleteBillFirstById(controller, billId);
 
             Assert.Equal(10, Shop.Stock(item)[0].Amount);
         }
@@ -103,7 +111,7 @@ namespace Trend.Tests
             controller.BuyingBillList = controller._Context.BuyingBills.Where(c => c.BuyBill_Id == billId).ToList();
             controller.OldBuyingBillList.Add(new BuyingBill { Item_Name = item, BuyingPrice = 300, Amount = 2 });
 
-            typeof(EditBillController).GetMethod("DeleteBillFirstById", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, new object[] { billId });
+            DeleteBillFirstById(controller, billId);
 
             Assert.Equal(2, Shop.Stock(item)[0].Amount);
             Assert.Equal(item, controller.BuyingBillList[0].Item_Name);
