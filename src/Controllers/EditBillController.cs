@@ -452,9 +452,7 @@ namespace Trend.Controllers
                     // lists themselves.
                     SB.TotalBuyPrice = float.Parse(Window.TotalBuyPrice.Content.ToString());
                     SB.TotalSellPrice = float.Parse(Window.TotalSellingPrice.Content.ToString());
-                    // The customer is taken from MainWindow.customerId, not from the bill being
-                    // edited.
-                    SB.Customer_Id = MainWindow.customerId;
+                    SB.Customer_Id = Window.getCustomerId();
 
                     _Context.SaveChanges();
                 }

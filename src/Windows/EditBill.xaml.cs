@@ -372,6 +372,8 @@ namespace Trend.Windows
         private void AddCustomer_Click(object sender, RoutedEventArgs e)
         {
             CustomersWindow Window = new CustomersWindow();
+            // The customer picked there becomes the bill's when that window closes.
+            Window.Closed += (s, args) => setCustomerId(MainWindow.customerId);
             Window.Show();
         }
     }
