@@ -34,19 +34,27 @@ namespace Trend.Tests
             typeof(EditBillController).GetMethod("DeleteBillFirstById", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, new object[] { billId });
         }
 
+        /// <summary>
+        /// A line may reach the item's stock, summed over its rows, plus what the bill held of it
+        /// before the edit; an item sold out counts as no stock.
+        /// </summary>
         [Fact]
-        public void SellingAndBuyingLinesAreHeldToTheSummedStockAndAPositivePrice()
+        public void LinesAreHeldToTheStockPlusTheAmountBeforeTheEditAndAPositivePrice()
         {
             string item = Shop.NewItem(Shop.Unique("cat"));
             Shop.AddStock(item, 10, 15, 2);
             Shop.AddStock(item, 12, 15, 3);
+            string soldOut = Shop.NewItem(Shop.Unique("cat"));
 
             EditBillController selling = NewController("Selling");
-            var sold = new SellingBill { Item_Name = item, BuyingPrice = 10, SellingPrice = 15, Amount = 5 };
+            selling.OldSellingBillList.Add(new SellingBill { Item_Name = item, BuyingPrice = 10, Amount = 4 });
+            selling.OldSellingBillList.Add(new SellingBill { Item_Name = soldOut, BuyingPrice = 20, Amount = 2 });
+            var sold = new SellingBill { Item_Name = item, BuyingPrice = 10, SellingPrice = 15, Amount = 9 };
             selling.SellingBillList.Add(sold);
+            selling.SellingBillList.Add(new SellingBill { Item_Name = soldOut, BuyingPrice = 20, SellingPrice = 25, Amount = 1 });
             Assert.Equal("", selling.CheckBillValidation());
-            sold.Amount = 6;
-            Assert.Contains("خطأ فى عدد صنف", selling.CheckBillValidation());
+            sold.Amount = 10;
+            Assert.Contains("خطأ فى عدد صنف " + item + " العدد الذى تم ادخاله يجب ان يكون اكبر من الصفر و اقل من العدد الموجود و يساوى 9", selling.CheckBillValidation());
             sold.Amount = 1;
             sold.SellingPrice = 0;
             Assert.Contains("خطأ فى سعر صنف", selling.CheckBillValidation());

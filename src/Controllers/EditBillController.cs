@@ -284,7 +284,8 @@ namespace Trend.Controllers
         /// <summary>
         /// Builds one line of text for each bad line, and an empty string means every line passed.
         /// The amount must be above zero and not above the total stock of the item, summed over all
-        /// its inventory rows. Price is only checked when the amount passes.
+        /// its inventory rows (none counts as 0), plus the amount the bill held of it before the
+        /// edit. Price is only checked when the amount passes.
         /// </summary>
         public string CheckBillValidation()
         {
@@ -297,10 +298,11 @@ namespace Trend.Controllers
 
                     //Checking if the Amount to be sold is lesser than the exist amount 
                     string ItemName = SB.Item_Name;
-                    // Sums the amount over every inventory row of the item. Example: two rows with
-                    // 4 and 6 give 10.
+                    // Sums the amount over every inventory row of the item and adds what the bill
+                    // held before. Example: two rows with 4 and 6 and 3 held before give 13.
                     IQueryable<int> Ints = (from Inventory inv in _Context.Inventory where inv.Item_Name == ItemName select inv.Amount);
-                    int ExistAmount = Ints.Sum();
+                    int Index = FindByItemName(OldSellingBillList, SB);
+                    int ExistAmount = Ints.ToList().Sum() + (Index == -1 ? 0 : OldSellingBillList.ElementAt(Index).Amount);
                     if (SB.Amount > ExistAmount || SB.Amount <= 0)
                     {
                         Message += " خطأ فى عدد صنف " + ItemName + " العدد الذى تم ادخاله يجب ان يكون اكبر من الصفر و اقل من العدد الموجود و يساوى " + ExistAmount + "\n";
@@ -320,7 +322,8 @@ namespace Trend.Controllers
                     //Checking if the Amount is lesser than the exist amount 
                     string ItemName = BB.Item_Name;
                     IQueryable<int> Ints = (from Inventory inv in _Context.Inventory where inv.Item_Name == ItemName select inv.Amount);
-                    int ExistAmount = Ints.Sum();
+                    int Index = FindByItemName(OldBuyingBillList, BB);
+                    int ExistAmount = Ints.ToList().Sum() + (Index == -1 ? 0 : OldBuyingBillList.ElementAt(Index).Amount);
                     // Buying lines are held to the same stock ceiling as selling lines.
                     if (BB.Amount > ExistAmount || BB.Amount <= 0)
                     {
