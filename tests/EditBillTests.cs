@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.CompilerServices;
 using Trend.Controllers;
 using Trend.Models;
@@ -24,14 +23,6 @@ namespace Trend.Tests
             controller.OldBuyingBillList = new List<BuyingBill>();
             controller.setBillType(billType);
             return controller;
-        }
-
-        /// <summary>
-        /// Runs the controller's private first step of saving an edit.
-        /// </summary>
-        private static void DeleteBillFirstById(EditBillController controller, int billId)
-        {
-            typeof(EditBillController).GetMethod("DeleteBillFirstById", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, new object[] { billId });
         }
 
         /// <summary>
@@ -91,7 +82,7 @@ namespace Trend.Tests
             controller.OldSellingBillList.Add(new SellingBill { Item_Name = item, BuyingPrice = 10, Amount = 3 });
 
             controller.SellingBillList[0].Amount = 4;
-            DeleteBillFirstById(controller, billId);
+            Shop.Invoke(controller, "DeleteBillFirstById", billId);
 
             Assert.Equal(10, Shop.Stock(item)[0].Amount);
         }
@@ -119,10 +110,29 @@ namespace Trend.Tests
             controller.BuyingBillList = controller._Context.BuyingBills.Where(c => c.BuyBill_Id == billId).ToList();
             controller.OldBuyingBillList.Add(new BuyingBill { Item_Name = item, BuyingPrice = 300, Amount = 2 });
 
-            DeleteBillFirstById(controller, billId);
+            Shop.Invoke(controller, "DeleteBillFirstById", billId);
 
             Assert.Equal(2, Shop.Stock(item)[0].Amount);
             Assert.Equal(item, controller.BuyingBillList[0].Item_Name);
+        }
+
+        /// <summary>
+        /// Saving an edit of a sale that took an item's last pieces first puts them back, into a
+        /// stock row made again.
+        /// </summary>
+        [Fact]
+        public void RewritingASoldOutSalePutsItsPiecesBackIntoANewStockRow()
+        {
+            string item = Shop.NewItem(Shop.Unique("cat"));
+            int billId = Shop.SellOut(item);
+            EditBillController controller = NewController("Selling");
+            controller.OldSellingBillList.Add(new SellingBill { Item_Name = item, BuyingPrice = 20, Amount = 2 });
+
+            Shop.Invoke(controller, "DeleteBillFirstById", billId);
+
+            Inventory row = Assert.Single(Shop.Stock(item));
+            Assert.Equal(2, row.Amount);
+            Assert.Equal(20, row.BuyingPrice);
         }
     }
 }

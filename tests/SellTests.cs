@@ -60,5 +60,24 @@ namespace Trend.Tests
             Assert.Equal(customer.Name, found.Name);
             Assert.Equal("0100", found.MobileNumber);
         }
+
+        [Fact]
+        public void DeletingASaleOfAnItemsLastPiecesPutsThemBackIntoANewStockRow()
+        {
+            string item = Shop.NewItem(Shop.Unique("cat"));
+            int billId = Shop.SellOut(item);
+            Assert.Empty(Shop.Stock(item));
+
+            Shop.Invoke(new HomeController(), "DeleteBillById", "Selling", billId);
+
+            Inventory row = Assert.Single(Shop.Stock(item));
+            Assert.Equal(2, row.Amount);
+            Assert.Equal(20, row.BuyingPrice);
+            Assert.Equal(25, row.SellingPrice);
+            using (var context = new DataContext())
+            {
+                Assert.Empty(context.SellBills.Where(b => b.Id == billId).ToList());
+            }
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Trend.Controllers;
 using Trend.Models;
 
@@ -33,6 +34,33 @@ namespace Trend.Tests
                 context.Inventory.Add(new Inventory { Item_Name = item, BuyingPrice = buyingPrice, SellingPrice = sellingPrice, Amount = amount });
                 context.SaveChanges();
             }
+        }
+
+        /// <summary>
+        /// Runs a private method of the program's own code.
+        /// </summary>
+        public static void Invoke(object target, string method, params object[] args)
+        {
+            target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+        }
+
+        /// <summary>
+        /// A sale of all the item's stock, 2 bought at 20, stored and taken from stock as Home
+        /// saves a bill, which empties the stock row and removes it. Returns the bill's id.
+        /// </summary>
+        public static int SellOut(string item)
+        {
+            AddStock(item, 20, 25, 2);
+            var controller = new HomeController();
+            var bill = new SellBill { Time = "10:00", Day = 1, Month = 1, Year = 2020, Customer_Id = 1 };
+            controller._Context.SellBills.Add(bill);
+            controller._Context.SaveChanges();
+            var line = new SellingBill { SellBill_Id = bill.Id, Item_Name = item, BuyingPrice = 20, SellingPrice = 25, Amount = 2 };
+            controller._Context.SellingBills.Add(line);
+            controller._Context.SaveChanges();
+            controller.SingleSellingBill.Add(line);
+            Invoke(controller, "LoopSubtraction");
+            return bill.Id;
         }
 
         /// <summary>

@@ -208,10 +208,9 @@ namespace Trend.Controllers
                 List<SellingBill> SellingBills = _Context.SellingBills.Where(c => c.SellBill_Id.Equals(BillId)).ToList();
                 foreach (SellingBill SB in SellingBills)
                 {
-                    // ElementAt(0) throws when no stock row matches the name and price; if several
+                    // A stock row is made again when none matches the name and price; if several
                     // match, only the first one is adjusted.
-                    Inventory inventory = _Context.Inventory.Where(p => (p.Item_Name.Equals(SB.Item_Name)) && (p.BuyingPrice.Equals(SB.BuyingPrice))).ToList().ElementAt(0);
-                    inventory.Amount += SB.Amount;
+                    _Context.PutBackIntoStock(SB, SB.Amount);
                 }
                 // Single throws if the bill id is missing or appears more than once.
                 SellBill selectedBill = _Context.SellBills.Single(c => c.Id.Equals(BillId));

@@ -27,6 +27,20 @@ namespace Trend.Controllers
         {
         }
         /// <summary>
+        /// Puts an amount of a sold line back into the stock row with its item name and buying
+        /// price, making that row again with the line's prices when a sale emptied and removed it.
+        /// </summary>
+        internal void PutBackIntoStock(SellingBill Line, int Amount)
+        {
+            Inventory Row = Inventory.Where(p => p.Item_Name == Line.Item_Name && p.BuyingPrice == Line.BuyingPrice).FirstOrDefault();
+            if (Row == null)
+            {
+                Row = new Inventory() { Item_Name = Line.Item_Name, BuyingPrice = Line.BuyingPrice, SellingPrice = Line.SellingPrice };
+                Inventory.Add(Row);
+            }
+            Row.Amount += Amount;
+        }
+        /// <summary>
         /// Discards local state for every tracked entity and reloads it from the database, so rows
         /// changed outside this long-lived context show current values.
         /// </summary>

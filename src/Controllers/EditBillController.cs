@@ -700,9 +700,9 @@ namespace Trend.Controllers
         /// <summary>
         /// Puts the stored lines of the bill back into stock before the edited lines are written: a
         /// selling row adds its amount before editing back to the inventory row with the same item
-        /// name and buying price, and a buying row takes that amount off that row. The first
-        /// matching inventory row is used, so ElementAt(0) throws if no row with that name and
-        /// buying price is left.
+        /// name and buying price, made again if a sale emptied and removed it, and a buying row
+        /// takes that amount off that row. The first matching inventory row is used, so for a
+        /// buying row ElementAt(0) throws if no row with that name and buying price is left.
         /// </summary>
         private void DeleteBillFirstById(int BillId)
         {
@@ -713,8 +713,7 @@ namespace Trend.Controllers
                 foreach (SellingBill SB in BB)
                 {
                     //Get the Inventory items  adding items back to inventory
-                    Inventory Deletable = _Context.Inventory.Where(p => p.Item_Name.Equals(SB.Item_Name) && p.BuyingPrice.Equals(SB.BuyingPrice)).ToList().ElementAt(0);
-                    Deletable.Amount += OldSellingBillList.ElementAt(FindByItemName(OldSellingBillList, SB)).Amount;
+                    _Context.PutBackIntoStock(SB, OldSellingBillList.ElementAt(FindByItemName(OldSellingBillList, SB)).Amount);
 
                     //Delete it from SelingBills
                     _Context.SellingBills.Remove(SB);

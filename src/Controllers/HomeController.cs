@@ -410,9 +410,8 @@ namespace Trend.Controllers
                 foreach (SellingBill SB in SellingBillItems)
                 {
                     // The amount returns to the first row with the same item name and buying
-                    // price; if none is left, ElementAt throws.
-                    Inventory inventoryItem = _Context.Inventory.Where(p => p.Item_Name.Equals(SB.Item_Name) && p.BuyingPrice.Equals(SB.BuyingPrice)).ToList().ElementAt(0);
-                    inventoryItem.Amount += SB.Amount;
+                    // price, made again if none is left.
+                    _Context.PutBackIntoStock(SB, SB.Amount);
                 }
                 var SellBill = _Context.SellBills.Single(c => c.Id.Equals(BillId));
 
