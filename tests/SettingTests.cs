@@ -29,6 +29,7 @@ namespace Trend.Tests
         {
             string category = Shop.Unique("cat");
             string item = Shop.NewItem(category);
+            Shop.AddStock(item, 10, 15, 1);
             string renamed = Shop.Unique("renamed");
             var controller = new SettingController();
             controller.LoadItemsByCategory(category);
@@ -39,6 +40,7 @@ namespace Trend.Tests
             Assert.True(controller.EditItem(renamed, item));
             Assert.Equal(new[] { renamed }, controller.LoadItemsByCategory(category).Select(i => i.Name));
             Assert.Equal(new[] { renamed }, new SettingController().LoadItemsByCategory(category).Select(i => i.Name));
+            Assert.Equal(1, Assert.Single(Shop.Stock(renamed)).Amount);
         }
 
         [Fact]

@@ -142,11 +142,13 @@ namespace Trend.Controllers
             {
                 // Single throws unless exactly one item has the old name. The name is the key, which
                 // a tracked item cannot change, so the row is renamed in SQL and the item with the
-                // old name is let go. Only the item row is renamed; inventory rows still carry the
-                // old name.
+                // old name is let go. Its stock rows and bill lines, which name it by text, follow.
                 Item edited = _Context.Items.Single(c => c.Name.Equals(ItemName));
                 _Context.Entry(edited).State = System.Data.Entity.EntityState.Detached;
                 _Context.Database.ExecuteSqlCommand("UPDATE Items SET Name = {0} WHERE Name = {1}", Name, ItemName);
+                _Context.Database.ExecuteSqlCommand("UPDATE Inventories SET Item_Name = {0} WHERE Item_Name = {1}", Name, ItemName);
+                _Context.Database.ExecuteSqlCommand("UPDATE SellingBills SET Item_Name = {0} WHERE Item_Name = {1}", Name, ItemName);
+                _Context.Database.ExecuteSqlCommand("UPDATE BuyingBills SET Item_Name = {0} WHERE Item_Name = {1}", Name, ItemName);
                 return true;
             }
             else
