@@ -67,17 +67,8 @@ namespace Trend.Tests
         {
             string item = Shop.NewItem(Shop.Unique("cat"));
             Shop.AddStock(item, 10, 15, 7);
-            int billId;
-            using (var context = new DataContext())
-            {
-                var bill = new SellBill { Time = "10:00", Day = 1, Month = 1, Year = 2020, Customer_Id = 1 };
-                context.SellBills.Add(bill);
-                context.SaveChanges();
-                billId = bill.Id;
-                context.SellingBills.Add(new SellingBill { SellBill_Id = billId, Item_Name = item, BuyingPrice = 10, SellingPrice = 15, Amount = 3 });
-                context.SaveChanges();
-            }
             EditBillController controller = NewController("Selling");
+            int billId = Shop.NewSale(new DataContext(), item, 10, 15, 3).SellBill_Id;
             controller.SellingBillList = controller._Context.SellingBills.Where(c => c.SellBill_Id == billId).ToList();
             controller.OldSellingBillList.Add(new SellingBill { Item_Name = item, BuyingPrice = 10, Amount = 3 });
 

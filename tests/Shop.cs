@@ -45,6 +45,21 @@ namespace Trend.Tests
         }
 
         /// <summary>
+        /// A selling bill with one line of the item, stored as Home stores one before it takes the
+        /// line from stock. Returns the line.
+        /// </summary>
+        public static SellingBill NewSale(DataContext context, string item, float buyingPrice, float sellingPrice, int amount)
+        {
+            var bill = new SellBill { Time = "10:00", Day = 1, Month = 1, Year = 2020, Customer_Id = 1 };
+            context.SellBills.Add(bill);
+            context.SaveChanges();
+            var line = new SellingBill { SellBill_Id = bill.Id, Item_Name = item, BuyingPrice = buyingPrice, SellingPrice = sellingPrice, Amount = amount };
+            context.SellingBills.Add(line);
+            context.SaveChanges();
+            return line;
+        }
+
+        /// <summary>
         /// A sale of all the item's stock, 2 bought at 20, stored and taken from stock as Home
         /// saves a bill, which empties the stock row and removes it. Returns the bill's id.
         /// </summary>
@@ -52,15 +67,10 @@ namespace Trend.Tests
         {
             AddStock(item, 20, 25, 2);
             var controller = new HomeController();
-            var bill = new SellBill { Time = "10:00", Day = 1, Month = 1, Year = 2020, Customer_Id = 1 };
-            controller._Context.SellBills.Add(bill);
-            controller._Context.SaveChanges();
-            var line = new SellingBill { SellBill_Id = bill.Id, Item_Name = item, BuyingPrice = 20, SellingPrice = 25, Amount = 2 };
-            controller._Context.SellingBills.Add(line);
-            controller._Context.SaveChanges();
+            SellingBill line = NewSale(controller._Context, item, 20, 25, 2);
             controller.SingleSellingBill.Add(line);
             Invoke(controller, "LoopSubtraction");
-            return bill.Id;
+            return line.SellBill_Id;
         }
 
         /// <summary>
