@@ -4,6 +4,10 @@ using System.Linq;
 using System.Reflection;
 using Trend.Controllers;
 using Trend.Models;
+using Xunit;
+
+// Every test class writes the same trendDB, so the classes run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Trend.Tests
 {
