@@ -7,7 +7,7 @@ namespace Trend.Tests
     public class DataContextTests
     {
         [Fact]
-        public void RefreshShowsAValueChangedByAnotherContext()
+        public void RefreshShowsAValueChangedByAnotherContextAndSkipsAnUnsavedRow()
         {
             string item = Shop.NewItem(Shop.Unique("cat"));
             Shop.AddStock(item, 10, 15, 2);
@@ -19,6 +19,7 @@ namespace Trend.Tests
                 writer.Inventory.Single(p => p.Item_Name == item).Amount = 9;
                 writer.SaveChanges();
             }
+            reader.Customers.Add(new Models.Customer { Name = Shop.Unique("customer") });
             reader.Refresh();
 
             Assert.Equal(9, row.Amount);

@@ -48,9 +48,8 @@ namespace Trend.Controllers
         {
             var context = ((IObjectContextAdapter)this).ObjectContext;
 
-            // Added entries are included but have no database row to reload.
+            // Added entries are left out: they have no database row to reload.
             var refreshableObjects = (from entry in context.ObjectStateManager.GetObjectStateEntries(
-                                                                               System.Data.Entity.EntityState.Added |
                                                                                System.Data.Entity.EntityState.Deleted |
                                                                                System.Data.Entity.EntityState.Modified |
                                                                                System.Data.Entity.EntityState.Unchanged)
