@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -23,6 +24,16 @@ namespace Trend.Tests
             controller.OldBuyingBillList = new List<BuyingBill>();
             controller.setBillType(billType);
             return controller;
+        }
+
+        /// <summary>
+        /// Runs UpdateBill, the save of an edit, up to its last step, UpdateSummary, which writes
+        /// to the window's labels and so can't load here.
+        /// </summary>
+        private static void SaveEdit(EditBillController controller, int billId, string billType)
+        {
+            Exception thrown = Assert.ThrowsAny<Exception>(() => Shop.Invoke(controller, "UpdateBill", billId, billType));
+            Assert.IsType<TypeLoadException>(thrown.InnerException);
         }
 
         /// <summary>
@@ -59,23 +70,27 @@ namespace Trend.Tests
         }
 
         /// <summary>
-        /// Saving an edit first puts the bill's stored lines back into stock. The grid edits the
-        /// tracked lines themselves, so the amounts put back must be those from before the edit.
+        /// Saving an edit first puts the bill's stored lines back into stock, then takes the lines
+        /// as edited over the item's rows in turn. The grid edits the tracked lines themselves, so
+        /// the amounts put back must be those from before the edit.
         /// </summary>
         [Fact]
-        public void RewritingABillPutsBackTheAmountsItHadBeforeTheEdit()
+        public void RewritingABillPutsBackTheAmountsItHadBeforeTheEditThenTakesTheNewOnesOverTheRows()
         {
             string item = Shop.NewItem(Shop.Unique("cat"));
-            Shop.AddStock(item, 10, 15, 7);
+            Shop.AddStock(item, 12, 15, 2);
+            Shop.AddStock(item, 10, 15, 1);
             EditBillController controller = NewController("Selling");
             int billId = Shop.NewSale(new DataContext(), item, 10, 15, 3).SellBill_Id;
             controller.SellingBillList = controller._Context.SellingBills.Where(c => c.SellBill_Id == billId).ToList();
             controller.OldSellingBillList.Add(new SellingBill { Item_Name = item, BuyingPrice = 10, Amount = 3 });
 
-            controller.SellingBillList[0].Amount = 4;
-            Shop.Invoke(controller, "DeleteBillFirstById", billId);
+            controller.SellingBillList[0].Amount = 5;
+            SaveEdit(controller, billId, "Selling");
 
-            Assert.Equal(10, Shop.Stock(item)[0].Amount);
+            Inventory row = Assert.Single(Shop.Stock(item));
+            Assert.Equal(1, row.Amount);
+            Assert.Equal(10, row.BuyingPrice);
         }
 
         /// <summary>

@@ -522,16 +522,6 @@ namespace Trend.Controllers
                 foreach (SellingBill SB in SellingBillList)
                 {
 
-                    //---update inventory items:
-
-                    //first get the Inventory items
-                    Inventory NewSB = _Context.Inventory.Where(p => p.Item_Name.Equals(SB.Item_Name) && p.BuyingPrice.Equals(SB.BuyingPrice)).ToList().ElementAt(0);
-
-                    // A sale takes stock away. Example: the row holds 10 and the line sells 3, so
-                    // 7 remain.
-                    NewSB.Amount -= SB.Amount;
-
-
                     //link it to bill
                     SB.SellBill_Id = BillId;
 
@@ -544,6 +534,9 @@ namespace Trend.Controllers
 
                 _Context.SaveChanges();
 
+                // A sale takes stock away over the item's rows in turn, as Home's sale does.
+                // Example: rows of 1 and 5 and a line of 4 leave 0, removed, and 2.
+                ChangedValueSubtraction();
 
 
                 // Recomputes the totals from the lists that were just saved, so the labels that
