@@ -95,10 +95,11 @@ namespace Trend.Tests
 
         /// <summary>
         /// Saving an edit removes the stored lines, then books the listed ones; for a purchase
-        /// bill these are the same objects, so removing them must leave their item name.
+        /// bill these are the same objects, so removing them must leave their item name. A buying
+        /// price edited to one no stock row has is booked into a new row.
         /// </summary>
         [Fact]
-        public void APurchaseLineRemovedBeforeRewritingStillNamesItsItem()
+        public void RewritingAPurchaseKeepsItsItemAndBooksANewBuyingPriceInANewRow()
         {
             string item = Shop.NewItem(Shop.Unique("cat"));
             Shop.AddStock(item, 300, 400, 4);
@@ -116,10 +117,16 @@ namespace Trend.Tests
             controller.BuyingBillList = controller._Context.BuyingBills.Where(c => c.BuyBill_Id == billId).ToList();
             controller.OldBuyingBillList.Add(new BuyingBill { Item_Name = item, BuyingPrice = 300, Amount = 2 });
 
-            Shop.Invoke(controller, "DeleteBillFirstById", billId);
+            controller.BuyingBillList[0].BuyingPrice = 310;
+            controller.BuyingBillList[0].Amount = 1;
+            SaveEdit(controller, billId, "Buying");
 
-            Assert.Equal(2, Shop.Stock(item)[0].Amount);
-            Assert.Equal(item, controller.BuyingBillList[0].Item_Name);
+            Assert.Equal(new[] { (300f, 2), (310f, 1) }, Shop.Stock(item).Select(r => (r.BuyingPrice, r.Amount)));
+            using (var context = new DataContext())
+            {
+                BuyingBill line = Assert.Single(context.BuyingBills.Where(c => c.BuyBill_Id == billId).ToList());
+                Assert.Equal(item, line.Item_Name);
+            }
         }
 
         /// <summary>

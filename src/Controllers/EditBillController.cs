@@ -558,8 +558,14 @@ namespace Trend.Controllers
 
                     //---update inventory items:
 
-                    //first get the Inventory items
-                    Inventory NewSB = _Context.Inventory.Where(p => p.Item_Name.Equals(SB.Item_Name) && p.BuyingPrice.Equals(SB.BuyingPrice)).ToList().ElementAt(0);
+                    //first get the Inventory items, or a new row when the buying price was edited
+                    //to one that no row has
+                    Inventory NewSB = _Context.Inventory.Where(p => p.Item_Name.Equals(SB.Item_Name) && p.BuyingPrice.Equals(SB.BuyingPrice)).FirstOrDefault();
+                    if (NewSB == null)
+                    {
+                        NewSB = new Inventory() { Item_Name = SB.Item_Name, BuyingPrice = SB.BuyingPrice, SellingPrice = SB.SellingPrice };
+                        _Context.Inventory.Add(NewSB);
+                    }
 
                     // A purchase adds stock, the reverse of the selling branch.
                     NewSB.Amount += SB.Amount;
@@ -694,8 +700,9 @@ namespace Trend.Controllers
         /// Puts the stored lines of the bill back into stock before the edited lines are written: a
         /// selling row adds its amount before editing back to the inventory row with the same item
         /// name and buying price, made again if a sale emptied and removed it, and a buying row
-        /// takes that amount off that row. The first matching inventory row is used, so for a
-        /// buying row ElementAt(0) throws if no row with that name and buying price is left.
+        /// takes that amount off the row with its buying price before editing. The first matching
+        /// inventory row is used, so for a buying row ElementAt(0) throws if no row with that name
+        /// and buying price is left.
         /// </summary>
         private void DeleteBillFirstById(int BillId)
         {
@@ -722,8 +729,9 @@ namespace Trend.Controllers
                 foreach (BuyingBill BB in SB)
                 {
                     //Get the Inventory items  removing items from inventory
-                    Inventory Deletable = _Context.Inventory.Where(p => p.Item_Name.Equals(BB.Item_Name) && p.BuyingPrice.Equals(BB.BuyingPrice)).ToList().ElementAt(0);
-                    Deletable.Amount -= OldBuyingBillList.ElementAt(FindByItemName(OldBuyingBillList, BB)).Amount;
+                    BuyingBill Old = OldBuyingBillList.ElementAt(FindByItemName(OldBuyingBillList, BB));
+                    Inventory Deletable = _Context.Inventory.Where(p => p.Item_Name.Equals(BB.Item_Name) && p.BuyingPrice.Equals(Old.BuyingPrice)).ToList().ElementAt(0);
+                    Deletable.Amount -= Old.Amount;
 
                     //Delete it from BuyingBills
                     _Context.BuyingBills.Remove(BB);
