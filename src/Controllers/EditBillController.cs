@@ -112,12 +112,13 @@ namespace Trend.Controllers
 
                         List<Inventory> recentItem = _Context.Inventory.Where(p => p.Item_Name.Equals(ItemName)).ToList();
 
-                        // The prices are taken from the last inventory row found for the item.
-                        // Last throws when the item has no inventory row.
+                        // The selling price is taken from the last inventory row found for the
+                        // item, and the buying price from the first, which the save takes stock
+                        // from first. Last throws when the item has no inventory row.
                         Inventory _Inventory = recentItem.Last();
 
 
-                        SellingBill SB = new SellingBill() { Item_Name = _Inventory.Item_Name, BuyingPrice = _Inventory.BuyingPrice, SellingPrice = _Inventory.SellingPrice, Amount = 1, TotalPrice = _Inventory.SellingPrice * 1 };
+                        SellingBill SB = new SellingBill() { Item_Name = _Inventory.Item_Name, BuyingPrice = recentItem.First().BuyingPrice, SellingPrice = _Inventory.SellingPrice, Amount = 1, TotalPrice = _Inventory.SellingPrice * 1 };
 
                         SellingBillList.Add(SB);
 

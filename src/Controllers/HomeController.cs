@@ -73,14 +73,15 @@ namespace Trend.Controllers
                 {
                     int ItemAmount = GetItemsAmountFromInventory(ItemName);
                     List<Inventory> InventoryItems = _Context.Inventory.Where(p => p.Item_Name.Equals(ItemName)).ToList();
-                    // The prices for a new bill line come from the last inventory row returned for
-                    // the item; if it has no rows, Last throws.
+                    // The selling price for a new bill line comes from the last inventory row
+                    // returned for the item, and the buying price from the first, which the sale
+                    // takes stock from first; if it has no rows, Last throws.
                     Inventory item = InventoryItems.Last();
 
                     SellingBill SingleItem = new SellingBill
                     {
                         Item_Name = item.Item_Name,
-                        BuyingPrice = item.BuyingPrice,
+                        BuyingPrice = InventoryItems.First().BuyingPrice,
                         SellingPrice = item.SellingPrice,
                         Amount = 1,
                         TotalPrice = 1 * item.SellingPrice
