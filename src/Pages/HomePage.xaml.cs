@@ -163,7 +163,9 @@ namespace Trend.Pages
         //Item List Changed
         private void ItemList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (ItemList.Items.Count > 0)
+            // The event raised by clearing the selection below is skipped, so it does not attach
+            // the handler once more.
+            if (ItemList.Items.Count > 0 && ItemList.SelectedIndex != -1)
             {
                 // Detached for the same reason as the category box: setting and clearing
                 // ItemAuto.Text in code must not rebuild ItemList mid-selection.
@@ -199,8 +201,8 @@ namespace Trend.Pages
             List<Item> selectedItem = new List<Item>();
             ItemList.Items.Clear();
 
-            //Get List
-            List<Item> CategoryItems = Controller.LoadItemsByCategory(CategoryList.SelectedItem.ToString());
+            //Get List; with no category selected, no item matches
+            List<Item> CategoryItems = Controller.LoadItemsByCategory(CategoryList.SelectedItem?.ToString());
 
 
             //Check is Item Text Box is Empty

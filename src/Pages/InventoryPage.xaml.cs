@@ -163,7 +163,9 @@ namespace Trend.Pages
         private void ItemList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
 
-            if (ItemList.Items.Count > 0)
+            // The event raised by clearing the selection below is skipped, so it does not attach
+            // the handler once more.
+            if (ItemList.Items.Count > 0 && ItemList.SelectedIndex != -1)
             {
                 ItemAuto.TextChanged -= ItemAuto_TextChanged;
                 if (ItemList.SelectedIndex != -1)
@@ -176,7 +178,7 @@ namespace Trend.Pages
                    Controller.UpdateSummary();
                     ItemAuto.Text = "";
                     // Resetting the selection lets the same item be chosen again. The resulting
-                    // event is ignored by the SelectedIndex check.
+                    // event is ignored by the SelectedIndex check above.
                     ItemList.SelectedItem = null;
                    
                     
@@ -193,8 +195,8 @@ namespace Trend.Pages
 
             List<Item> tempItem = new List<Item>();
             ItemList.Items.Clear();
-            // Needs a category to be selected in CategoryList.
-            List<Item> list = Controller.LoadItemsByCategory(CategoryList.SelectedItem.ToString());
+            // With no category selected in CategoryList, no item matches.
+            List<Item> list = Controller.LoadItemsByCategory(CategoryList.SelectedItem?.ToString());
 
             if (!string.IsNullOrWhiteSpace(txt))
             {

@@ -271,7 +271,9 @@ namespace Trend.Windows
 
         private void ItemList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (ItemList.Items.Count > 0)
+            // The event raised by clearing the selection below is skipped, so it does not hook
+            // the handler once more.
+            if (ItemList.Items.Count > 0 && ItemList.SelectedIndex != -1)
             {
                 // Same unhooking as for categories: setting ItemAuto.Text would otherwise rerun
                 // the filter and clear ItemList.
@@ -315,8 +317,8 @@ namespace Trend.Windows
             string Text = ItemAuto.Text;
             List<Item> List = new List<Item>();
             ItemList.Items.Clear();
-            // Needs a selected category; with none, SelectedItem is null and ToString throws.
-            List<Item> Items = Controller.LoadItemsByCategory(CategoryList.SelectedItem.ToString());
+            // With no selected category, no item matches.
+            List<Item> Items = Controller.LoadItemsByCategory(CategoryList.SelectedItem?.ToString());
             if (!string.IsNullOrWhiteSpace(Text))
             {
                 foreach (var Item in Items)
