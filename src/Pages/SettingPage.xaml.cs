@@ -45,8 +45,8 @@ namespace Trend.Pages
         private void AddItem(object sender, RoutedEventArgs e)
         {
 
-            // Needs a category to be selected in CategoryCombo.
-            if(Controller.AddItem(ItemBox.Text, CategoryCombo.SelectedItem.ToString()))
+            // With no category selected in CategoryCombo, the error below is shown.
+            if(CategoryCombo.SelectedItem != null && Controller.AddItem(ItemBox.Text, CategoryCombo.SelectedItem.ToString()))
             {
                 MessageBox.Show("تم اضافة صنف "+ ItemBox.Text);
                 ItemBox.Text = null;
@@ -111,6 +111,8 @@ namespace Trend.Pages
 
         public void DeleteItem()
         {
+            // With no item selected there is nothing to delete.
+            if (DeleteItemCombo.SelectedItem == null) return;
           // Remembers the category so it can be reselected after Refresh.
           var index=  (Category)DeleteCategoryCombo.SelectedItem;
             Controller.DeleteItem(DeleteItemCombo.SelectedItem.ToString());
@@ -125,6 +127,8 @@ namespace Trend.Pages
         public void DeleteCategory()
         {
           
+            // With no category selected there is nothing to delete.
+            if (DeleteCategCombo.SelectedItem == null) return;
             Controller.DeleteCategory(DeleteCategCombo.SelectedItem.ToString());
             var con = Controller._Context.Categories.ToList();
             
@@ -149,8 +153,8 @@ namespace Trend.Pages
 
         private void EditItem(object sender, RoutedEventArgs e)
         {
-            // Needs an item to be selected in ItemComboEdit.
-            if (Controller.EditItem(EditItemBox.Text, ItemComboEdit.SelectedItem.ToString()))
+            // With no item selected in ItemComboEdit, the error below is shown.
+            if (ItemComboEdit.SelectedItem != null && Controller.EditItem(EditItemBox.Text, ItemComboEdit.SelectedItem.ToString()))
             {
                 MessageBox.Show("تم تعديل الصنف " + EditItemBox.Text);
                 EditItemBox.Text = null;
