@@ -45,6 +45,8 @@ namespace Trend.Windows
 
         private void CustomerAuto_TextChanged(object sender, TextChangedEventArgs e)
         {
+            // Typed text is no longer the picked customer, so Select refuses until one is picked.
+            this.CustomerName.Content = null;
             string criteria = this.CustomerAuto.Text;
             List<Customer> auto = new List<Customer>();
             this.CustomerList.Items.Clear();
