@@ -29,6 +29,7 @@ namespace Trend
                                             this.LiveTime.Content = DateTime.Now.ToString();
                                         },
                                         this.Dispatcher);
+            this.Closed += delegate { DateTimer.Stop(); };
         }
 
         private void LoadUserPriviliges(string User)
