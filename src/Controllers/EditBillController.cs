@@ -672,14 +672,15 @@ namespace Trend.Controllers
 
         /// <summary>
         /// Context menu handler. It expects the menu to be placed on a DataGrid of SellBill rows
-        /// and uses the first selected cell's row. The details window opens read-only, with no
-        /// buying total and no edit button.
+        /// and uses the first selected cell's row, opening nothing when no cell is selected. The
+        /// details window opens read-only, with no buying total and no edit button.
         /// </summary>
         public void GetCustomerBillDetails(object sender, RoutedEventArgs e)
         {
             MenuItem menuitem = (MenuItem)sender;
             ContextMenu cm = (ContextMenu)menuitem.Parent;
             DataGrid dg = (DataGrid)cm.PlacementTarget;
+            if (dg.SelectedCells.Count == 0) return;
             SellBill B = (SellBill)dg.SelectedCells[0].Item;
 
 

@@ -322,7 +322,8 @@ namespace Trend.Controllers
             ContextMenu cm = (ContextMenu)Selected.Parent;
             DataGrid dg = (DataGrid)cm.PlacementTarget;
             // The bill is taken from the first selected cell of the grid the context menu was
-            // opened on.
+            // opened on; with none selected, nothing opens.
+            if (dg.SelectedCells.Count == 0) return;
             SellBill Bill = (SellBill)dg.SelectedCells[0].Item;
 
             Windows.BillDetails Details = new Windows.BillDetails("Selling", Bill.Id,Page);
