@@ -68,13 +68,14 @@ namespace Trend.Controllers
         /// Context menu handler: walks from the clicked item to the grid it was opened on. The grid
         /// name picks the tab, and that tab's check box decides whether the selected row is a
         /// SellBill or a BuyBill. Only the first selected cell's row is used; with no selection,
-        /// SelectedCells[0] throws.
+        /// nothing opens.
         /// </summary>
         public void GetBillType(object sender, RoutedEventArgs e, BillPage Page)
         {
             MenuItem item = (MenuItem)sender;
             ContextMenu menu = (ContextMenu)item.Parent;
             DataGrid source = (DataGrid)menu.PlacementTarget;
+            if (source.SelectedCells.Count == 0) return;
             // The grid names must match the names given in the page markup exactly, or nothing
             // opens.
             if (source.Name.Equals("DailyGrid"))

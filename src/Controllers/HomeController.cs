@@ -378,6 +378,7 @@ namespace Trend.Controllers
             MenuItem Selected = (MenuItem)sender;
             ContextMenu cm = (ContextMenu)Selected.Parent;
             DataGrid dg = (DataGrid)cm.PlacementTarget;
+            if (dg.SelectedCells.Count == 0) return;
             SellBill Bill = (SellBill)dg.SelectedCells[0].Item;
 
             Windows.BillDetails Details = new Windows.BillDetails("Selling", Bill.Id, HomePage);
@@ -389,6 +390,7 @@ namespace Trend.Controllers
             MenuItem Selected = (MenuItem)sender;
             ContextMenu cm = (ContextMenu)Selected.Parent;
             DataGrid dg = (DataGrid)cm.PlacementTarget;
+            if (dg.SelectedCells.Count == 0) return;
             SellBill Bill = (SellBill)dg.SelectedCells[0].Item;
 
             Style YesNoStyle = new Style();

@@ -199,7 +199,9 @@ namespace Trend.Pages
             var ctx = (MenuItem)sender;
             var parentCtx = (ContextMenu)ctx.Parent;
             var dg = (DataGrid)parentCtx.PlacementTarget;
-            // Needs at least one selected cell; the row's item is passed on as its ToString text.
+            // With no selected cell nothing is deleted; the row's item is passed on as its
+            // ToString text.
+            if (dg.SelectedCells.Count == 0) return;
             object bill=dg.SelectedCells[0].Item;
           
             Controller.DeleteBill(sender,  e,  bill.ToString());

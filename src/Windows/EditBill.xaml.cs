@@ -171,13 +171,14 @@ namespace Trend.Windows
 
         }
         /// <summary>
-        /// Takes the item of the first selected cell; with no selection SelectedCells[0] throws.
+        /// Takes the item of the first selected cell; with no selection nothing is removed.
         /// </summary>
         private void DeleteItem(object sender, RoutedEventArgs e)
         {
             MenuItem mi = (MenuItem)sender;
             ContextMenu cm = (ContextMenu)mi.Parent;
             DataGrid dg = (DataGrid)cm.PlacementTarget;
+            if (dg.SelectedCells.Count == 0) return;
             object item = dg.SelectedCells[0].Item;
             //handle the removal
             if (BillType.Equals("Selling"))
