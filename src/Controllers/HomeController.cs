@@ -234,9 +234,10 @@ namespace Trend.Controllers
                 if (!String.IsNullOrWhiteSpace(Page.BuyingBillDate.Text))
                 {
 
+                    // The totals are recomputed first: a grid edit ending on the Save click reaches
+                    // the bill only after its CellEditEnding has summed.
+                    UpdateSummary();
                     SellBill SB = new SellBill();
-                    // The totals come from the last UpdateSummary, so they match the bill only if
-                    // it ran after the latest edit.
                     SB.TotalBuyPrice = float.Parse(TotalBuying.ToString());
                     SB.TotalSellPrice = float.Parse(TotalSelling.ToString());
                     SB.Time = DateTime.Now.ToShortTimeString();

@@ -48,7 +48,10 @@ namespace Trend.Pages
                 // An empty error string means the bill is valid.
                 if (errors.Length==0)
                 {
-                    // The totals are taken from the labels as their displayed text.
+                    // The totals are taken from the labels as their displayed text, recomputed
+                    // first: a cell edit ending on the Save click reaches the bill only after its
+                    // CellEditEnding has summed.
+                    Controller.UpdateSummary();
                     Controller.Save(TotalBuyingPrice.Content.ToString(), TotalSellingPrice.Content.ToString());
                     // A fresh list starts the next bill empty and is rebound to the grid. The
                     // inventory source is nulled first so the reload rebinds.
@@ -79,7 +82,9 @@ namespace Trend.Pages
 
         private void InventoryGrid_CellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
         {
-            Controller.UpdateSellingPrice();
+            // CellEditEnding comes before the edit is written to the row, so the prices are saved
+            // once it is.
+            Dispatcher.BeginInvoke(new Action(Controller.UpdateSellingPrice));
         }
 
         private void BuyingBillGrid_UnloadingRow(object sender, DataGridRowEventArgs e)
