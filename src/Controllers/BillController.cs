@@ -211,7 +211,7 @@ namespace Trend.Controllers
                 {
                     // A stock row is made again when none matches the name and price; if several
                     // match, only the first one is adjusted.
-                    _Context.PutBackIntoStock(SB, SB.Amount);
+                    _Context.AddToStock(SB.Item_Name, SB.BuyingPrice, SB.SellingPrice, SB.Amount);
                 }
                 // Single throws if the bill id is missing or appears more than once.
                 SellBill selectedBill = _Context.SellBills.Single(c => c.Id.Equals(BillId));

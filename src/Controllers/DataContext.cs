@@ -27,15 +27,16 @@ namespace Trend.Controllers
         {
         }
         /// <summary>
-        /// Puts an amount of a sold line back into the stock row with its item name and buying
-        /// price, making that row again with the line's prices when a sale emptied and removed it.
+        /// Adds an amount to the stock row with this item name and buying price, making that row
+        /// with these prices when there is none: a sale emptied and removed it, or a purchase's
+        /// buying price was edited to one no row has.
         /// </summary>
-        internal void PutBackIntoStock(SellingBill Line, int Amount)
+        internal void AddToStock(string ItemName, float BuyingPrice, float SellingPrice, int Amount)
         {
-            Inventory Row = Inventory.Where(p => p.Item_Name == Line.Item_Name && p.BuyingPrice == Line.BuyingPrice).FirstOrDefault();
+            Inventory Row = Inventory.Where(p => p.Item_Name == ItemName && p.BuyingPrice == BuyingPrice).FirstOrDefault();
             if (Row == null)
             {
-                Row = new Inventory() { Item_Name = Line.Item_Name, BuyingPrice = Line.BuyingPrice, SellingPrice = Line.SellingPrice };
+                Row = new Inventory() { Item_Name = ItemName, BuyingPrice = BuyingPrice, SellingPrice = SellingPrice };
                 Inventory.Add(Row);
             }
             Row.Amount += Amount;

@@ -559,17 +559,9 @@ namespace Trend.Controllers
 
                     //---update inventory items:
 
-                    //first get the Inventory items, or a new row when the buying price was edited
-                    //to one that no row has
-                    Inventory NewSB = _Context.Inventory.Where(p => p.Item_Name.Equals(SB.Item_Name) && p.BuyingPrice.Equals(SB.BuyingPrice)).FirstOrDefault();
-                    if (NewSB == null)
-                    {
-                        NewSB = new Inventory() { Item_Name = SB.Item_Name, BuyingPrice = SB.BuyingPrice, SellingPrice = SB.SellingPrice };
-                        _Context.Inventory.Add(NewSB);
-                    }
-
-                    // A purchase adds stock, the reverse of the selling branch.
-                    NewSB.Amount += SB.Amount;
+                    // A purchase adds stock, the reverse of the selling branch, to the row with its
+                    // buying price, or a new one when that price was edited to one no row has.
+                    _Context.AddToStock(SB.Item_Name, SB.BuyingPrice, SB.SellingPrice, SB.Amount);
 
                     //link it to bill
                     SB.BuyBill_Id = BillId;
@@ -715,7 +707,7 @@ namespace Trend.Controllers
                 foreach (SellingBill SB in BB)
                 {
                     //Get the Inventory items  adding items back to inventory
-                    _Context.PutBackIntoStock(SB, OldSellingBillList.ElementAt(FindByItemName(OldSellingBillList, SB)).Amount);
+                    _Context.AddToStock(SB.Item_Name, SB.BuyingPrice, SB.SellingPrice, OldSellingBillList.ElementAt(FindByItemName(OldSellingBillList, SB)).Amount);
 
                     //Delete it from SelingBills
                     _Context.SellingBills.Remove(SB);

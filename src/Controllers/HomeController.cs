@@ -416,7 +416,7 @@ namespace Trend.Controllers
                 {
                     // The amount returns to the first row with the same item name and buying
                     // price, made again if none is left.
-                    _Context.PutBackIntoStock(SB, SB.Amount);
+                    _Context.AddToStock(SB.Item_Name, SB.BuyingPrice, SB.SellingPrice, SB.Amount);
                 }
                 var SellBill = _Context.SellBills.Single(c => c.Id.Equals(BillId));
 
