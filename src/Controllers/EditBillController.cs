@@ -514,8 +514,6 @@ namespace Trend.Controllers
 
             if (Type.Equals("Selling"))//Selling
             {
-                var OldSBList = this.OldSellingBillList;
-
                 //Delete all those bill rows
                 DeleteBillFirstById(BillId);
 
@@ -547,9 +545,6 @@ namespace Trend.Controllers
             }
             else if (Type.Equals("Buying"))//Buying
             {
-                //list old bill
-                var OldBBList = this.OldBuyingBillList;
-
                 //Delete all those bill rows
                 DeleteBillFirstById(BillId);
 

@@ -130,7 +130,6 @@ namespace Trend.Pages
             // With no category selected there is nothing to delete.
             if (DeleteCategCombo.SelectedItem == null) return;
             Controller.DeleteCategory(DeleteCategCombo.SelectedItem.ToString());
-            var con = Controller._Context.Categories.ToList();
             
 
             // Must run before the selection is cleared on the next line.

@@ -30,8 +30,7 @@ namespace Trend.Windows
             this.CustomerBillsGrid.ItemsSource = null;
             int C_Id = this.CustomerId;
 
-            Label header = this.Header;
-            header.Content = header.Content + this.Controller._Context.Customers.Single(t => t.Id.Equals(C_Id)).Name;
+            this.Header.Content = this.Header.Content + this.Controller._Context.Customers.Single(t => t.Id.Equals(C_Id)).Name;
             var bills = this.Controller._Context.SellBills.Where(t => t.Customer_Id.Equals(C_Id)).ToList();
             this.CustomerBillsGrid.ItemsSource = bills;
             this.UpdateSummary(bills);
