@@ -20,9 +20,9 @@ namespace Trend
         /// With true this always builds a new window and replaces singleton; with false it reuses
         /// the current one and creates a window only when none exists.
         /// </summary>
-        public MainWindow bool_Check(bool v)
+        public MainWindow GetSingleton(bool CreateNew)
         {
-            if (v)
+            if (CreateNew)
             {
                 return singleton = new MainWindow();
             }

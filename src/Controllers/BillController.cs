@@ -70,7 +70,7 @@ namespace Trend.Controllers
         /// SellBill or a BuyBill. Only the first selected cell's row is used; with no selection,
         /// nothing opens.
         /// </summary>
-        public void GetBillType(object sender, RoutedEventArgs e, BillPage Page)
+        public void ShowBillDetails(object sender, RoutedEventArgs e, BillPage Page)
         {
             MenuItem item = (MenuItem)sender;
             ContextMenu menu = (ContextMenu)item.Parent;

@@ -186,7 +186,7 @@ namespace Trend.Pages
         /// </summary>
         private void ShowDetails(object sender, RoutedEventArgs e)
         {
-            Controller.GetBillType(sender, e, this); 
+            Controller.ShowBillDetails(sender, e, this); 
         }
 
         /// <summary>
