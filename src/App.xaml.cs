@@ -1,8 +1,0 @@
-namespace Trend
-{
-    using System.Windows;
-
-    public partial class App : Application
-    {
-    }
-}
